@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Empty component; its Start and Update do nothing.
+/// </summary>
+public class SliderPos : MonoBehaviour
+{
+    // Start is called before the first frame update
+
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+}
