@@ -141,10 +141,3 @@ public class _FTileBuilder : MonoBehaviour
         }
     }
 }
-
-[System.Serializable]
-public class _MTileReader
-{
-    public Color color;
-    public GameObject[] prefab;
-}

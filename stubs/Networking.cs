@@ -1,0 +1,56 @@
+// Stand-in for the engine API: the web request that reads an audio file, written for this
+// project's scripts. Nothing is played.
+using System;
+using System.IO;
+
+namespace UnityEngine.Networking
+{
+    public class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+    }
+
+    public class UnityWebRequest : IDisposable
+    {
+        internal byte[] data;
+
+        internal UnityWebRequest(string uri)
+        {
+            url = uri;
+        }
+
+        public string url { get; }
+
+        // Reads the file at once (the uri without "file://"); a missing file leaves no data.
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            string path = url.StartsWith("file://") ? url.Substring("file://".Length) : url;
+            if (File.Exists(path))
+                data = File.ReadAllBytes(path);
+            return new UnityWebRequestAsyncOperation();
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public static class UnityWebRequestMultimedia
+    {
+        public static UnityWebRequest GetAudioClip(string uri, AudioType audioType)
+        {
+            return new UnityWebRequest(uri);
+        }
+    }
+
+    public static class DownloadHandlerAudioClip
+    {
+        // A clip named after the file, holding its bytes; null when nothing was read.
+        public static AudioClip GetContent(UnityWebRequest www)
+        {
+            if (www.data == null)
+                return null;
+            string path = www.url.StartsWith("file://") ? www.url.Substring("file://".Length) : www.url;
+            return new AudioClip(Path.GetFileNameWithoutExtension(path), www.data);
+        }
+    }
+}
