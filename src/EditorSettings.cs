@@ -71,15 +71,14 @@ public class EditorSettings : MonoBehaviour
 
         if (msc == 5)
         {
-            // Music sits in red. The current red shifts into green, which overwrites the speed
-            // value.
-            holder.SetPixel(0, 1, ConvertColor(0, holder.GetPixel(0, 1).r * 255, holder.GetPixel(0, 1).b * 255, holder.GetPixel(0, 1).a * 255));
+            // Music sits in red; green keeps the speed.
+            holder.SetPixel(0, 1, ConvertColor(0, holder.GetPixel(0, 1).g * 255, holder.GetPixel(0, 1).b * 255, holder.GetPixel(0, 1).a * 255));
             holder.Apply();
         }
         else
         {
             // Music ids are stored as msc + 1, so 0 stays free for choice 5.
-            holder.SetPixel(0, 1, ConvertColor(msc + 1, holder.GetPixel(0, 1).r * 255, holder.GetPixel(0, 1).b * 255, holder.GetPixel(0, 1).a * 255));
+            holder.SetPixel(0, 1, ConvertColor(msc + 1, holder.GetPixel(0, 1).g * 255, holder.GetPixel(0, 1).b * 255, holder.GetPixel(0, 1).a * 255));
             holder.Apply();
         }
     }

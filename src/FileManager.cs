@@ -207,15 +207,15 @@ public class FileManager : MonoBehaviour
         // alpha gives higher theme numbers.
         themeChanger.Change(255 - (int)(holder.GetPixel(2, 2).a * 255));
 
-        // The red channel of pixel (0,0) selects built-in music. A value of 0 means custom music,
-        // shown as dropdown entry 6 with the choose button visible.
-        if((int)(holder.GetPixel(0, 0).r * 255) == 0) {
-            musicSelecion.value = 6;
+        // The red channel of pixel (0,1) selects built-in music n, shown as dropdown entry n - 1. A
+        // value of 0 means custom music, shown as entry 5 with the choose button visible.
+        if((int)(holder.GetPixel(0, 1).r * 255) == 0) {
+            musicSelecion.value = 5;
         } else {
-            musicSelecion.value = (int)(holder.GetPixel(0, 0).r * 255);
+            musicSelecion.value = (int)(holder.GetPixel(0, 1).r * 255) - 1;
         }
 
-        if(holder.GetPixel(0, 0).r * 255 == 0) {
+        if(holder.GetPixel(0, 1).r * 255 == 0) {
             chooseButton.SetActive(true);
         } else
         {
@@ -254,13 +254,13 @@ public class FileManager : MonoBehaviour
         inputAuthor.text = Encoding.UTF8.GetString(authorByte);
         levelSpeed.value = holder.GetPixel(0,1).g * 255;
         
-        if((int)(holder.GetPixel(0, 0).r * 255) == 0) {
-            musicSelecion.value = 6;
+        if((int)(holder.GetPixel(0, 1).r * 255) == 0) {
+            musicSelecion.value = 5;
         } else {
-            musicSelecion.value = (int)(holder.GetPixel(0, 0).r * 255);
+            musicSelecion.value = (int)(holder.GetPixel(0, 1).r * 255) - 1;
         }
 
-        if(holder.GetPixel(0, 0).r * 255 == 0) {
+        if(holder.GetPixel(0, 1).r * 255 == 0) {
             chooseButton.SetActive(true);
         } else
         {

@@ -8,7 +8,7 @@ public class Filter_Trigger : MonoBehaviour
     public GameObject[] gameObj;
     public int theme;
 
-    private bool canChange;
+    private bool canChange = true;
     private float z;
 
     // Update is called once per frame

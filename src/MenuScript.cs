@@ -32,9 +32,9 @@ public class MenuScript : MonoBehaviour
         // When nothing has been saved yet these read 0 dB, so the sliders start at full volume.
         aud = PlayerPrefs.GetFloat("aud"); 
         mus = PlayerPrefs.GetFloat("mus");
-        // Read and saved by chgGraph but never passed to setGraph here, so the quality level does
-        // not change on start.
+        // The level saved by chgGraph is applied again on start.
         settingIdx = PlayerPrefs.GetInt("grafic"); 
+        setGraph(settingIdx);
         Screen.orientation = ScreenOrientation.AutoRotation;
         audSld.value = aud;
         musSld.value = mus;
@@ -48,13 +48,12 @@ public class MenuScript : MonoBehaviour
         }
         if(!File.Exists(Application.persistentDataPath + "/Holders/LevelBase.rsr"))
         {
-            // File.Create returns an open stream that is not closed here. The empty holder files
-            // only need to exist.
-            File.Create(Application.persistentDataPath + "/Holders/LevelBase.rsr");
+            // The empty holder files only need to exist, so the streams are closed at once.
+            File.Create(Application.persistentDataPath + "/Holders/LevelBase.rsr").Close();
         }
         if(!File.Exists(Application.persistentDataPath + "/Holders/MusicBase.musicholder"))
         {
-            File.Create(Application.persistentDataPath + "/Holders/MusicBase.musicholder");
+            File.Create(Application.persistentDataPath + "/Holders/MusicBase.musicholder").Close();
         }
     }
 
@@ -110,8 +109,7 @@ public class MenuScript : MonoBehaviour
     public void chgGraph()
     {
         vfxInd.color = color;
-        // Steps through 0..3 and wraps back to 0. Only the saved value changes; setGraph is not
-        // called here.
+        // Steps through 0..3, wraps back to 0, and applies and saves the new level.
         settingIdx++;
 
         if(settingIdx >= 4)
@@ -119,6 +117,7 @@ public class MenuScript : MonoBehaviour
             settingIdx = 0;
         }
 
+        setGraph(settingIdx);
         PlayerPrefs.SetInt("grafic", settingIdx);
     }
 
