@@ -130,7 +130,11 @@ public static class Program
                 if (go == null)
                     Console.WriteLine("no object " + rest);
                 else
+                {
+                    // One frame, so what the object starts (a file dialog) takes the next line.
                     go.SetActive(cmd == "activate");
+                    Runtime.Frame();
+                }
                 break;
             case "show":
                 Show();

@@ -70,12 +70,13 @@ public class EditorTests : PlayerTest
     [Fact]
     public void ClicksRoundToTheNearestCellWithinTheLanes()
     {
-        Run("call Editor.SelectObject 1", "mouse 468 392", "click", "mouse 816 400", "click");
+        Run("call Editor.SelectObject 1", "mouse 468 392", "click", "mouse 539 392", "click", "mouse 816 400", "click");
         Assert.Equal(new Color32Bytes(Palette.Floor), Pixel(Assets.Level, 0, 3));
+        Assert.Equal(new Color32Bytes(Palette.Floor), Pixel(Assets.Level, 1, 3));
         Assert.Equal(new Color32Bytes(Palette.Floor), Pixel(Assets.Level, 4, 4));
 
         Run("mouse 828 360", "click");
-        Assert.Equal(2, Count("FloorTile(Clone)"));
+        Assert.Equal(3, Count("FloorTile(Clone)"));
         Assert.Equal(0, Emitted(0));
         Run("mouse 640 315", "click");
         Assert.Equal(1, Emitted(0));

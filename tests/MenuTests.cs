@@ -176,7 +176,7 @@ public class MenuTests : PlayerTest
         Texture2D layout = Layout(1, 3, "WW.WW", "WWWWW");
         string path = Path.Combine(Directory.CreateTempSubdirectory("import").FullName, "mine.png");
         File.WriteAllBytes(path, layout.EncodeToPNG());
-        Run("activate ImportScreen", "frames 1", path);
+        Run("activate ImportScreen", path);
 
         Assert.Equal(layout.GetPixels(), Assets.Level.GetPixels());
         Assert.Equal(File.ReadAllBytes(path), File.ReadAllBytes(Path.Combine(Data, "mine.png")));
