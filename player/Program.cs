@@ -188,7 +188,7 @@ public static class Program
                 continue;
             foreach (Component c in go.GetComponents<Component>())
             {
-                if (c != null && (c.GetType().Name == owner || go.name == owner))
+                if (c.GetType().Name == owner || go.name == owner)
                     yield return c;
             }
         }
@@ -310,20 +310,11 @@ public static class Program
             if (!go.activeInHierarchy)
                 continue;
             foreach (Text t in go.GetComponents<Text>())
-            {
-                if (!string.IsNullOrEmpty(t.text))
-                    Console.WriteLine(go.name + ": " + t.text);
-            }
+                ShowText(go, t.text);
             foreach (InputField t in go.GetComponents<InputField>())
-            {
-                if (!string.IsNullOrEmpty(t.text))
-                    Console.WriteLine(go.name + ": " + t.text);
-            }
+                ShowText(go, t.text);
             foreach (TextMesh t in go.GetComponents<TextMesh>())
-            {
-                if (!string.IsNullOrEmpty(t.text))
-                    Console.WriteLine(go.name + ": " + t.text);
-            }
+                ShowText(go, t.text);
             foreach (Animator a in go.GetComponents<Animator>())
             {
                 if (a.state == null && a.bools.Count == 0 && a.triggers.Count == 0)
@@ -350,5 +341,11 @@ public static class Program
                     Console.WriteLine(go.name + ": " + p.emitted + " particles");
             }
         }
+    }
+
+    static void ShowText(GameObject go, string text)
+    {
+        if (!string.IsNullOrEmpty(text))
+            Console.WriteLine(go.name + ": " + text);
     }
 }

@@ -164,15 +164,13 @@ public static class Scene1
         };
     }
 
-    static BoxCollider Box(GameObject go, string tag, Vector3 center, Vector3 size)
+    static void Box(GameObject go, string tag, Vector3 center, Vector3 size)
     {
         if (tag != null)
             go.tag = tag;
         BoxCollider box = go.AddComponent<BoxCollider>();
-        box.isTrigger = true;
         box.center = center;
         box.size = size;
-        return box;
     }
 
     // A Ground box covering one cell; a little deeper than a row so adjacent rows always meet.

@@ -14,9 +14,6 @@ public static class Scene2
         rig.AddComponent<TapPressScroll>();
         GameObject cam = Assets.MainCamera(new Vector3(2, 10, 0));
         cam.transform.SetParent(rig.transform, false);
-        cam.transform.localPosition = new Vector3(2, 10, 0);
-        cam.GetComponent<Camera>().orthographic = true;
-        cam.GetComponent<Camera>().orthographicSize = 5;
         MidGround mid = Assets.MidGround();
         ThemeChanger themes = Assets.Themes(new GameObject("ThemeChanger"), mid);
 

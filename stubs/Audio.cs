@@ -36,13 +36,9 @@ namespace UnityEngine
 
         public AudioClip lastOneShot { get; private set; }
 
-        // Play and PlayOneShot calls.
-        public int playCount { get; private set; }
-
         public void Play()
         {
             isPlaying = true;
-            playCount++;
         }
 
         public void Pause()
@@ -58,7 +54,6 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip)
         {
             lastOneShot = clip;
-            playCount++;
         }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for the engine API: application paths, saved settings, JSON, the console and the
 // crash helper, written for this project's scripts. Nothing is rendered or played.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -128,87 +127,27 @@ namespace UnityEngine
 
     public static class JsonUtility
     {
-        // Public instance fields in declaration order; an engine object as {"instanceID":N} (0 for null).
+        // Public instance fields in declaration order; an engine object is written as
+        // {"instanceID":N} (0 for null), any other value as JSON.
         public static string ToJson(object obj)
         {
-            StringBuilder json = new StringBuilder();
-            WriteObject(json, obj);
-            return json.ToString();
-        }
-
-        private static void WriteObject(StringBuilder json, object obj)
-        {
-            json.Append('{');
-            bool first = true;
+            StringBuilder json = new StringBuilder("{");
             foreach (FieldInfo f in obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
-                if (!first)
+                if (json.Length > 1)
                     json.Append(',');
-                first = false;
                 json.Append('"').Append(f.Name).Append("\":");
-                WriteValue(json, f.GetValue(obj), f.FieldType);
-            }
-            json.Append('}');
-        }
-
-        private static void WriteValue(StringBuilder json, object value, Type type)
-        {
-            if (typeof(Object).IsAssignableFrom(type))
-            {
-                Object o = value as Object;
-                json.Append("{\"instanceID\":").Append(o is null ? 0 : o.GetInstanceID()).Append('}');
-            }
-            else if (type == typeof(string))
-            {
-                WriteString(json, (string)value ?? "");
-            }
-            else if (type == typeof(bool))
-            {
-                json.Append((bool)value ? "true" : "false");
-            }
-            else if (type == typeof(float) || type == typeof(double))
-            {
-                string text = type == typeof(float) ? ((float)value).ToString("R", CultureInfo.InvariantCulture)
-                    : ((double)value).ToString("R", CultureInfo.InvariantCulture);
-                json.Append(text.Contains('.') || text.Contains('E') ? text : text + ".0");
-            }
-            else if (type.IsPrimitive || type.IsEnum)
-            {
-                json.Append(Convert.ToInt64(value).ToString(CultureInfo.InvariantCulture));
-            }
-            else if (type.IsArray)
-            {
-                json.Append('[');
-                if (value is Array array)
+                if (typeof(Object).IsAssignableFrom(f.FieldType))
                 {
-                    for (int i = 0; i < array.Length; i++)
-                    {
-                        if (i > 0)
-                            json.Append(',');
-                        WriteValue(json, array.GetValue(i), type.GetElementType());
-                    }
+                    Object o = f.GetValue(obj) as Object;
+                    json.Append("{\"instanceID\":").Append(o is null ? 0 : o.GetInstanceID()).Append('}');
                 }
-                json.Append(']');
-            }
-            else
-            {
-                WriteObject(json, value ?? Activator.CreateInstance(type, true));
-            }
-        }
-
-        private static void WriteString(StringBuilder json, string text)
-        {
-            json.Append('"');
-            foreach (char c in text)
-            {
-                if (c == '"' || c == '\\')
-                    json.Append('\\').Append(c);
-                else if (c < ' ')
-                    json.Append("\\u").Append(((int)c).ToString("x4"));
                 else
-                    json.Append(c);
+                {
+                    json.Append(System.Text.Json.JsonSerializer.Serialize(f.GetValue(obj), f.FieldType));
+                }
             }
-            json.Append('"');
+            return json.Append('}').ToString();
         }
     }
 }

@@ -33,9 +33,9 @@ namespace SimpleFileBrowser
         private static string[] excluded = new string[0];
         private static readonly List<string> quickLinks = new List<string>();
 
-        public static bool Success { get; internal set; }
+        public static bool Success { get; private set; }
 
-        public static string[] Result { get; internal set; }
+        public static string[] Result { get; private set; }
 
         public static void SetFilters(bool showAllFilesFilter, params Filter[] filters)
         {

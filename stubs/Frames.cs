@@ -4,17 +4,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using SimpleFileBrowser;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -24,15 +19,11 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
-        public bool isDone
-        {
-            get { return true; }
-        }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator root;
@@ -104,8 +95,6 @@ namespace UnityEngine
             Time.timeScale = 1f;
             Input.Clear();
             PlayerPrefs.Drop();
-            FileBrowser.Success = false;
-            FileBrowser.Result = null;
         }
 
         public static void Frame()
@@ -125,7 +114,7 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour mb in scripts)
             {
-                if (!mb.awoken && !mb.destroyed && mb.owner.activeInHierarchy)
+                if (!mb.awoken && mb.owner.activeInHierarchy)
                 {
                     mb.awoken = true;
                     Send(mb, MessagesOf(mb.GetType()).Awake, noArgs);
@@ -133,7 +122,7 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour mb in scripts)
             {
-                if (mb.awoken && !mb.started && mb.enabled && !mb.destroyed && mb.owner.activeInHierarchy)
+                if (mb.awoken && !mb.started && mb.enabled && mb.owner.activeInHierarchy)
                 {
                     mb.started = true;
                     if (Send(mb, MessagesOf(mb.GetType()).Start, noArgs) is IEnumerator routine)
@@ -143,7 +132,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in scripts)
             {
                 MethodInfo update = MessagesOf(mb.GetType()).Update;
-                if (update != null && mb.started && mb.enabled && !mb.destroyed && mb.owner.activeInHierarchy)
+                if (update != null && mb.started && mb.enabled && mb.owner.activeInHierarchy)
                     Send(mb, update, noArgs);
             }
             ResumeCoroutines();
@@ -151,7 +140,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in scripts)
             {
                 MethodInfo onPostRender = MessagesOf(mb.GetType()).OnPostRender;
-                if (onPostRender == null || !mb.enabled || mb.destroyed || !mb.owner.activeInHierarchy)
+                if (onPostRender == null || !mb.enabled || !mb.owner.activeInHierarchy)
                     continue;
                 Camera cam = mb.owner.GetComponent<Camera>();
                 if (!(cam is null) && cam.enabled)
@@ -174,7 +163,7 @@ namespace UnityEngine
         {
             foreach (Component c in go.components.ToArray())
             {
-                if (c is MonoBehaviour && !c.destroyed)
+                if (c is MonoBehaviour)
                 {
                     Messages m = MessagesOf(c.GetType());
                     MethodInfo method = enter ? m.OnTriggerEnter : m.OnTriggerExit;
@@ -221,7 +210,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Report(e.InnerException ?? e);
+                Report(e.InnerException);
                 return null;
             }
         }
@@ -337,18 +326,13 @@ namespace UnityEngine
                         parent.children.Remove(go.transform);
                     MarkDestroyed(go);
                 }
-                else if (obj is Component c && !(c is Transform))
+                else if (obj is Component c)
                 {
                     c.owner.components.Remove(c);
                     c.destroyed = true;
                 }
-                else if (!(obj is null) && !(obj is Component))
-                {
-                    obj.destroyed = true;
-                }
             }
             objects.RemoveAll(go => go.destroyed);
-            coroutines.RemoveAll(co => co.owner.destroyed);
         }
 
         private static void MarkDestroyed(GameObject go)
@@ -381,7 +365,6 @@ namespace UnityEngine
                             MarkDestroyed(go);
                     }
                     objects.RemoveAll(go => go.destroyed);
-                    coroutines.RemoveAll(co => co.owner.destroyed);
                     loadedScenes.Remove(index);
                     if (activeScene == index)
                         activeScene = loadedScenes.Count > 0 ? loadedScenes[0] : -1;
@@ -393,7 +376,6 @@ namespace UnityEngine
                         MarkDestroyed(go);
                     objects.Clear();
                     coroutines.Clear();
-                    destroyQueue.Clear();
                     loadedScenes.Clear();
                     activeScene = index;
                 }

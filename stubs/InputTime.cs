@@ -18,8 +18,6 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
 
         public Vector2 deltaPosition { get; set; }
-
-        public Vector2 position { get; set; }
     }
 
     public enum KeyCode
@@ -140,7 +138,6 @@ namespace UnityEngine
             Touch touch = new Touch();
             touch.phase = TouchPhase.Moved;
             touch.deltaPosition = touchDelta;
-            touch.position = mousePosition;
             return touch;
         }
 

@@ -67,11 +67,6 @@ namespace UnityEngine
             return new Vector3(a.x * d, a.y * d, a.z * d);
         }
 
-        public static Vector3 operator /(Vector3 a, float d)
-        {
-            return new Vector3(a.x / d, a.y / d, a.z / d);
-        }
-
         // Approximate, as the engine's.
         public static bool operator ==(Vector3 a, Vector3 b)
         {
@@ -95,11 +90,6 @@ namespace UnityEngine
         {
             return HashCode.Combine(x, y, z);
         }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
-        }
     }
 
     public struct Vector2
@@ -115,13 +105,7 @@ namespace UnityEngine
 
         public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
         {
-            float dx = target.x - current.x;
-            float dy = target.y - current.y;
-            float sqrDistance = dx * dx + dy * dy;
-            if (sqrDistance == 0f || (maxDistanceDelta >= 0f && sqrDistance <= maxDistanceDelta * maxDistanceDelta))
-                return target;
-            float distance = (float)Math.Sqrt(sqrDistance);
-            return new Vector2(current.x + dx / distance * maxDistanceDelta, current.y + dy / distance * maxDistanceDelta);
+            return Vector3.MoveTowards(current, target, maxDistanceDelta);
         }
 
         public static implicit operator Vector2(Vector3 v)
@@ -132,11 +116,6 @@ namespace UnityEngine
         public static implicit operator Vector3(Vector2 v)
         {
             return new Vector3(v.x, v.y, 0f);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
         }
     }
 
@@ -153,7 +132,6 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return euler; }
-            set { euler = value; }
         }
 
         public static Quaternion Euler(float x, float y, float z)
@@ -233,19 +211,13 @@ namespace UnityEngine
     {
         public Rect(float x, float y, float width, float height)
         {
-            this.x = x;
-            this.y = y;
             this.width = width;
             this.height = height;
         }
 
-        public float x { get; set; }
+        public float width { get; }
 
-        public float y { get; set; }
-
-        public float width { get; set; }
-
-        public float height { get; set; }
+        public float height { get; }
     }
 
     public static class Mathf
@@ -266,7 +238,7 @@ namespace UnityEngine
             return a + (b - a) * Clamp01(t);
         }
 
-        public static float Clamp01(float value)
+        internal static float Clamp01(float value)
         {
             return value < 0f ? 0f : value > 1f ? 1f : value;
         }
@@ -279,7 +251,7 @@ namespace UnityEngine
         // The maximum is excluded.
         public static int Range(int minInclusive, int maxExclusive)
         {
-            return minInclusive < maxExclusive ? generator.Next(minInclusive, maxExclusive) : minInclusive;
+            return generator.Next(minInclusive, maxExclusive);
         }
     }
 }

@@ -11,19 +11,18 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
+        internal readonly string path;
         internal byte[] data;
 
+        // The uri without "file://".
         internal UnityWebRequest(string uri)
         {
-            url = uri;
+            path = uri.Substring("file://".Length);
         }
 
-        public string url { get; }
-
-        // Reads the file at once (the uri without "file://"); a missing file leaves no data.
+        // Reads the file at once; a missing file leaves no data.
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            string path = url.StartsWith("file://") ? url.Substring("file://".Length) : url;
             if (File.Exists(path))
                 data = File.ReadAllBytes(path);
             return new UnityWebRequestAsyncOperation();
@@ -49,8 +48,7 @@ namespace UnityEngine.Networking
         {
             if (www.data == null)
                 return null;
-            string path = www.url.StartsWith("file://") ? www.url.Substring("file://".Length) : www.url;
-            return new AudioClip(Path.GetFileNameWithoutExtension(path), www.data);
+            return new AudioClip(Path.GetFileNameWithoutExtension(www.path), www.data);
         }
     }
 }

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine.Events;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -27,14 +26,9 @@ namespace UnityEngine
     {
         private static int nextId;
         private readonly int id = ++nextId;
-        private string objectName = "";
         internal bool destroyed;
 
-        public virtual string name
-        {
-            get { return objectName; }
-            set { objectName = value; }
-        }
+        public string name { get; set; } = "";
 
         public int GetInstanceID()
         {
@@ -66,24 +60,14 @@ namespace UnityEngine
             return id;
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Cloning.Instantiate(original, null, false, default, Quaternion.identity);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return Cloning.Instantiate(original, null, true, position, rotation);
+            return Cloning.Instantiate(original, null, position, rotation);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
-            return Cloning.Instantiate(original, parent, true, position, rotation);
+            return Cloning.Instantiate(original, parent, position, rotation);
         }
 
         public static void Destroy(Object obj)
@@ -108,31 +92,9 @@ namespace UnityEngine
             get { return owner.transform; }
         }
 
-        public override string name
-        {
-            get { return owner.name; }
-            set { owner.name = value; }
-        }
-
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return owner.GetComponents<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return owner.GetComponentInChildren<T>(includeInactive);
         }
 
         public bool CompareTag(string tag)
@@ -185,16 +147,6 @@ namespace UnityEngine
             get { return ownTransform; }
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
-        public Scene scene
-        {
-            get { return new Scene(sceneIndex); }
-        }
-
         public bool activeSelf
         {
             get { return active; }
@@ -218,28 +170,16 @@ namespace UnityEngine
             active = value;
         }
 
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
-
         public T AddComponent<T>() where T : Component
         {
-            return (T)AddComponent(typeof(T));
-        }
-
-        public Component AddComponent(Type type)
-        {
-            if (typeof(Transform).IsAssignableFrom(type))
+            if (typeof(Transform).IsAssignableFrom(typeof(T)))
             {
-                if (type.IsInstanceOfType(ownTransform))
-                    return ownTransform;
-                ownTransform = ownTransform.ReplaceWith(type);
-                return ownTransform;
+                ownTransform = ownTransform.ReplaceWith(typeof(T));
+                return (T)(Component)ownTransform;
             }
-            Component c = Cloning.Create(this, type);
-            Cloning.FillSerializedFields(c, type, 0);
-            return c;
+            Component c = Cloning.Create(this, typeof(T));
+            Cloning.FillSerializedFields(c);
+            return (T)c;
         }
 
         public T GetComponent<T>()
@@ -263,30 +203,11 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        // Depth first, this object first; like the engine, inactive objects are skipped unless asked.
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            if (!includeInactive && !activeInHierarchy)
-                return default;
-            foreach (Component c in components)
-            {
-                if (c is T t)
-                    return t;
-            }
-            foreach (Transform child in ownTransform.children)
-            {
-                T t = child.owner.GetComponentInChildren<T>(includeInactive);
-                if (t != null)
-                    return t;
-            }
-            return default;
-        }
-
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (GameObject go in Runtime.Objects)
             {
-                if (!go.destroyed && go.tag == tag && go.activeInHierarchy)
+                if (go.tag == tag && go.activeInHierarchy)
                     return go;
             }
             return null;
@@ -316,21 +237,9 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
-        // Setting the parent keeps the world position.
         public Transform parent
         {
             get { return parentTransform; }
-            set { SetParent(value, true); }
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         public Transform Find(string name)
@@ -402,18 +311,11 @@ namespace UnityEngine
             return c;
         }
 
-        internal static bool IsSerialized(FieldInfo f)
-        {
-            return !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false)
-                && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
-        }
-
         // Plain classes marked [System.Serializable] outside the stand-in and the base library.
         internal static bool IsSerializableClass(Type t)
         {
-            return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
-                && t.Assembly != typeof(object).Assembly && t.Assembly != typeof(Cloning).Assembly
-                && !typeof(Delegate).IsAssignableFrom(t);
+            return t.IsClass && t.IsDefined(typeof(SerializableAttribute), false)
+                && t.Assembly != typeof(object).Assembly && t.Assembly != typeof(Cloning).Assembly;
         }
 
         // Serialized fields of a script or plain class, base class first; stand-in classes are left out.
@@ -429,7 +331,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (IsSerialized(f))
+                    if (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
                         fields.Add(f);
                 }
             }
@@ -460,33 +362,20 @@ namespace UnityEngine
             return found;
         }
 
-        internal static void FillSerializedFields(object target, Type type, int depth)
+        internal static void FillSerializedFields(object target)
         {
-            foreach (FieldInfo f in SerializedFields(type))
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
             {
-                object value = f.GetValue(target);
-                if (value == null)
+                if (f.GetValue(target) == null)
                 {
-                    value = NewEmpty(f.FieldType, depth);
+                    object value = NewEmpty(f.FieldType);
                     if (value != null)
                         f.SetValue(target, value);
-                }
-                else if (depth < 7 && IsSerializableClass(value.GetType()))
-                {
-                    FillSerializedFields(value, value.GetType(), depth + 1);
-                }
-                else if (depth < 7 && value is Array array && f.FieldType.IsArray && IsSerializableClass(f.FieldType.GetElementType()))
-                {
-                    for (int i = 0; i < array.Length; i++)
-                    {
-                        if (array.GetValue(i) == null)
-                            array.SetValue(NewEmpty(f.FieldType.GetElementType(), depth), i);
-                    }
                 }
             }
         }
 
-        private static object NewEmpty(Type type, int depth)
+        private static object NewEmpty(Type type)
         {
             if (type == typeof(string))
                 return "";
@@ -494,16 +383,16 @@ namespace UnityEngine
                 return Array.CreateInstance(type.GetElementType(), 0);
             if (typeof(UnityEvent).IsAssignableFrom(type))
                 return Activator.CreateInstance(type);
-            if (depth < 7 && IsSerializableClass(type))
+            if (IsSerializableClass(type))
             {
                 object value = Activator.CreateInstance(type, true);
-                FillSerializedFields(value, type, depth + 1);
+                FillSerializedFields(value);
                 return value;
             }
             return null;
         }
 
-        internal static T Instantiate<T>(T original, Transform parent, bool place, Vector3 position, Quaternion rotation) where T : Object
+        internal static T Instantiate<T>(T original, Transform parent, Vector3 position, Quaternion rotation) where T : Object
         {
             GameObject root = original is Component component ? component.owner : (GameObject)(Object)original;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
@@ -516,13 +405,9 @@ namespace UnityEngine
                     f.SetValue(to, CopyValue(f.GetValue(from), map));
             }
             copy.name = root.name + "(Clone)";
-            copy.transform.localPosition = root.transform.position;
-            copy.transform.SetParent(parent, true);
-            if (place)
-            {
-                copy.transform.position = position;
-                copy.transform.rotation = rotation;
-            }
+            copy.transform.SetParent(parent, false);
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
             return (T)map[original];
         }
 

@@ -7,9 +7,6 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
-
-        public bool isTrigger { get; set; }
     }
 
     // An axis-aligned box at the world position plus center; rotation and scale are left out.
@@ -23,7 +20,6 @@ namespace UnityEngine
     internal static class Triggers
     {
         private const float Cell = 4f;
-        private const int MaxCells = 64;
 
         private sealed class Box
         {
@@ -44,7 +40,7 @@ namespace UnityEngine
 
         private static bool Live(BoxCollider c)
         {
-            return !c.destroyed && c.enabled && c.owner.activeInHierarchy;
+            return !c.destroyed && c.owner.activeInHierarchy;
         }
 
         // Finds the overlapping pairs where one side has a trigger message, among boxes bucketed by z.
@@ -52,10 +48,9 @@ namespace UnityEngine
         {
             List<Box> boxes = new List<Box>();
             Dictionary<int, List<Box>> cells = new Dictionary<int, List<Box>>();
-            List<Box> wide = new List<Box>();
             foreach (GameObject go in Runtime.Objects)
             {
-                if (go.destroyed || !go.activeInHierarchy)
+                if (!go.activeInHierarchy)
                     continue;
                 bool listens = false;
                 foreach (Component c in go.components)
@@ -65,7 +60,7 @@ namespace UnityEngine
                 }
                 foreach (Component c in go.components)
                 {
-                    if (!(c is BoxCollider collider) || !collider.enabled)
+                    if (!(c is BoxCollider collider))
                         continue;
                     Vector3 centre = go.transform.position + collider.center;
                     Vector3 half = collider.size * 0.5f;
@@ -74,11 +69,6 @@ namespace UnityEngine
                     box.first = (int)Math.Floor(box.min.z / Cell);
                     box.last = (int)Math.Floor(box.max.z / Cell);
                     boxes.Add(box);
-                    if (box.last - box.first > MaxCells)
-                    {
-                        wide.Add(box);
-                        continue;
-                    }
                     for (int k = box.first; k <= box.last; k++)
                     {
                         if (!cells.TryGetValue(k, out List<Box> list))
@@ -96,12 +86,6 @@ namespace UnityEngine
             {
                 if (!box.listens)
                     continue;
-                if (box.last - box.first > MaxCells)
-                {
-                    foreach (Box other in boxes)
-                        Test(box, other, now);
-                    continue;
-                }
                 for (int k = box.first; k <= box.last; k++)
                 {
                     if (cells.TryGetValue(k, out List<Box> list))
@@ -110,8 +94,6 @@ namespace UnityEngine
                             Test(box, other, now);
                     }
                 }
-                foreach (Box other in wide)
-                    Test(box, other, now);
             }
 
             Dictionary<long, KeyValuePair<BoxCollider, BoxCollider>> before = contacts;

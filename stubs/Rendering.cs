@@ -7,8 +7,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic { get; set; }
-
         public float orthographicSize { get; set; } = 5f;
 
         public RenderTexture targetTexture { get; set; }
@@ -20,7 +18,7 @@ namespace UnityEngine
             {
                 foreach (GameObject go in Runtime.Objects)
                 {
-                    if (go.destroyed || go.tag != "MainCamera" || !go.activeInHierarchy)
+                    if (go.tag != "MainCamera" || !go.activeInHierarchy)
                         continue;
                     Camera cam = go.GetComponent<Camera>();
                     if (!(cam is null) && cam.enabled)
@@ -91,11 +89,7 @@ namespace UnityEngine
         }
     }
 
-    public class Renderer : Component
-    {
-    }
-
-    public class SpriteRenderer : Renderer
+    public class SpriteRenderer : Component
     {
         public Sprite sprite { get; set; }
     }

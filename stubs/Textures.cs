@@ -100,7 +100,7 @@ namespace UnityEngine
             return true;
         }
 
-        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
+        public void Apply(bool updateMipmaps = true)
         {
         }
 
@@ -122,7 +122,7 @@ namespace UnityEngine
                 for (int x = 0; x < width; x++)
                 {
                     Pixel p = png.GetPixel(x, height - 1 - y);
-                    int i = (y * width + x) * 4;
+                    int i = Index(x, y);
                     pixels[i] = p.R;
                     pixels[i + 1] = p.G;
                     pixels[i + 2] = p.B;
@@ -139,7 +139,7 @@ namespace UnityEngine
             {
                 for (int x = 0; x < width; x++)
                 {
-                    int i = (y * width + x) * 4;
+                    int i = Index(x, y);
                     builder.SetPixel(new Pixel(pixels[i], pixels[i + 1], pixels[i + 2], pixels[i + 3], false), x, height - 1 - y);
                 }
             }
@@ -156,25 +156,16 @@ namespace UnityEngine
             for (int y = destY; y < destY + (int)source.height && y < height; y++)
             {
                 for (int x = destX; x < destX + (int)source.width && x < width; x++)
-                {
-                    if (x >= 0 && y >= 0)
-                        Array.Clear(pixels, (y * width + x) * 4, 4);
-                }
+                    Array.Clear(pixels, Index(x, y), 4);
             }
         }
     }
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth)
-        {
-            this.width = width;
-            this.height = height;
-        }
-
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
         {
-            return new RenderTexture(width, height, depthBuffer);
+            return new RenderTexture { width = width, height = height };
         }
 
         public static void ReleaseTemporary(RenderTexture temp)

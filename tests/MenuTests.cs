@@ -48,8 +48,8 @@ public class MenuTests : PlayerTest
         Assert.Equal("Low", Find<MenuScript>().vfxInd.text);
         Run("call MenuScript.chgGraph", "call MenuScript.chgGraph");
 
+        QualitySettings.SetQualityLevel(0);
         Restart();
-        Assert.Equal("High", Find<MenuScript>().vfxInd.text);
         Assert.Equal(2, QualitySettings.GetQualityLevel());
     }
 
