@@ -20,6 +20,8 @@ public static class Scene0
         menu.musMix = new AudioMixer();
         menu.audSld = Assets.Obj("AudSlider", menuPanel.transform).AddComponent<Slider>();
         menu.musSld = Assets.Obj("MusSlider", menuPanel.transform).AddComponent<Slider>();
+        menu.audSld.onValueChanged.AddListener(menu.chgAud);
+        menu.musSld.onValueChanged.AddListener(menu.chgMus);
         menu.audInd = Assets.Obj("AudInd", menuPanel.transform);
         menu.musInd = Assets.Obj("MusInd", menuPanel.transform);
         menu.audText = Assets.Label("AudText", menuPanel.transform, "100%");

@@ -120,6 +120,8 @@ public static class Scene2
         settings.imgSpr = Assets.Obj("ThemeImage", ui.transform).AddComponent<Image>();
         settings.imgSpr.sprite = Assets.ThemeSprites[0];
         settings.chooseButton = files.chooseButton;
+        files.levelSpeed.onValueChanged.AddListener(settings.SetSpeed);
+        files.musicSelecion.onValueChanged.AddListener(settings.SetMusic);
     }
 
     static EditorSetPack Pack(Color color, string name, Transform prefabs, params Color[] canPlaceOn)

@@ -1,6 +1,7 @@
 // Stand-in for the engine API: UI widgets, events and pointer handlers, written for this
 // project's scripts. Nothing is rendered; each widget keeps what it was told so the host can read it.
 using System.Collections.Generic;
+using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
@@ -28,14 +29,32 @@ namespace UnityEngine.UI
         public string text { get; set; } = "";
     }
 
-    public class Dropdown : MonoBehaviour
+    public class Dropdown : ValueWidget<int>
     {
-        public int value { get; set; }
     }
 
-    public class Slider : MonoBehaviour
+    public class Slider : ValueWidget<float>
     {
-        public float value { get; set; }
+    }
+
+    /// <summary>A widget whose value, when set to another one, raises onValueChanged with it.</summary>
+    public abstract class ValueWidget<T> : MonoBehaviour
+    {
+        private T held;
+
+        public T value
+        {
+            get { return held; }
+            set
+            {
+                if (EqualityComparer<T>.Default.Equals(value, held))
+                    return;
+                held = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public UnityEvent<T> onValueChanged { get; } = new UnityEvent<T>();
     }
 
     public class Button : MonoBehaviour
@@ -47,6 +66,8 @@ namespace UnityEngine.UI
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
 
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
@@ -70,6 +91,22 @@ namespace UnityEngine.Events
             UnityEvent copy = new UnityEvent();
             copy.listeners.AddRange(listeners);
             return copy;
+        }
+    }
+
+    public class UnityEvent<T0>
+    {
+        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            listeners.Add(call);
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in listeners.ToArray())
+                call(arg0);
         }
     }
 }

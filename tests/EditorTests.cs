@@ -182,6 +182,7 @@ public class EditorTests : PlayerTest
 
         Assert.Equal("Hill", Find<InputField>("NameInput").text);
         Assert.Equal(7f, Find<Slider>("SpeedSlider").value);
+        Assert.Equal("Level Speed:7", Find<Text>("SpeedText").text);
         Assert.Equal(1, Find<Dropdown>("MusicDropdown").value);
         Assert.False(Named("ChooseMusic").activeSelf);
         Assert.Equal(1, Count("FloorTile(Clone)"));

@@ -21,6 +21,8 @@ public class MenuTests : PlayerTest
         Assert.Equal(0, PlayerPrefs.GetInt("spec"));
         Assert.Equal(-40f, Find<Slider>("AudSlider").value);
         Assert.Equal(0f, Find<Slider>("MusSlider").value);
+        Assert.Equal("50%", Find<MenuScript>().audText.text);
+        Assert.True(Find<MenuScript>().audMix.GetFloat("volume", out float aud) && aud == -40f);
     }
 
     [Fact]
