@@ -114,6 +114,11 @@ public class MenuTests : PlayerTest
         Assert.Equal(new[] { 1 }, Runtime.LoadedScenes);
         Assert.Equal(Assets.BuiltIn[3].GetPixels(), Assets.Level.GetPixels());
         Assert.Equal(Assets.Music[3 % 5], Find<LevelSetting>().audScr.clip);
+
+        // Its gap lies in lanes 2 to 4, so the ball keeps to lane 1 and rolls on to the end.
+        Run("mouse 569 360", "click", "frames 480");
+        Assert.Equal("100%", Find<Text>("Percentage").text);
+        Assert.Contains("Win", Named("Ball").GetComponent<Animator>().triggers);
     }
 
     [Fact]
