@@ -71,7 +71,7 @@ public class Editor : MonoBehaviour
 
     public void LoadLevel()
     {
-        for (int y = 0; y < holder.height; y++)
+        for (int y = 0; y < holder.height - 3; y++)
         {
             // Stops at width - 5 because the last five columns hold enemy data, not floor tiles.
             for (int x = 0; x < holder.width - 5; x++)

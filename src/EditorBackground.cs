@@ -62,7 +62,7 @@ public class EditorBackground : MonoBehaviour
 
     public void LoadLevel()
     {
-        for (int y = 0; y < holder.height; y++)
+        for (int y = 0; y < holder.height - 3; y++)
         {
             SetBG(y);
         }

@@ -64,7 +64,7 @@ public class EditorEnemy : MonoBehaviour
 
     public void LoadLevel()
     {
-        for (int y = 0; y < holder.height; y++)
+        for (int y = 0; y < holder.height - 3; y++)
         {
             for (int x = 0; x < holder.width - 5; x++)
             {

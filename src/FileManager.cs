@@ -67,8 +67,9 @@ public class FileManager : MonoBehaviour
     {
         FileBrowser.AddQuickLink("Users", "C:\\Users", null);
 
-        // When "pm" is 1, name, author and music are restored from the last saved working file.
-        if(PlayerPrefs.GetInt("pm") == 1) {
+        // When "pm" is 1, name, author and music are restored from the last saved working file,
+        // which stays empty until a level is saved or imported.
+        if(PlayerPrefs.GetInt("pm") == 1 && new FileInfo(Application.persistentDataPath + "/Holders/LevelBase.rsr").Length > 0) {
             LoadMainData();
         }
     }
@@ -80,7 +81,7 @@ public class FileManager : MonoBehaviour
         authorData = Encoding.ASCII.GetBytes(Author);
         descriptionData = Encoding.ASCII.GetBytes(Description);
         levelData = holder.EncodeToPNG();
-        using (var stream = new FileStream(Application.persistentDataPath + "/Holders/LevelBase.rsr", FileMode.OpenOrCreate)) {
+        using (var stream = new FileStream(Application.persistentDataPath + "/Holders/LevelBase.rsr", FileMode.Create)) {
             using (var writer = new BinaryWriter(stream)) {
                 // Five blocks, each an Int32 length followed by that many bytes, in the order
                 // name, author, description, PNG, music. Every reader in this file and
@@ -167,8 +168,6 @@ public class FileManager : MonoBehaviour
         holder.LoadImage(tempholder);
 
         // x1 is incremented before use, so index 0 stays empty and the array needs one extra slot.
-        // Max with 10 covers the copy-back, which reads 10 entries per row: a 6x100 image needs
-        // 1001 slots, not 601.
         Color[] tempColor = new Color[Mathf.Max(holder.width, 10) * holder.height + 1];
         int x1 = 0;
         for(int y = 0; y < holder.height; y++) {
@@ -179,11 +178,12 @@ public class FileManager : MonoBehaviour
         }
         
         int olderHeight = holder.height;
+        int olderWidth = holder.width;
 
         x1 = 0;
         // Every layout becomes 10 columns by 2002 rows. Resize leaves the pixels undefined, so the
-        // whole texture is cleared before the old rows are written back. Rows above the old height
-        // stay transparent.
+        // whole texture is cleared before the old rows are written back at their old width, cut to
+        // 10 columns. Rows above the old height and columns past the old width stay transparent.
         holder.Resize(10, 2002);
         for(int y = 0; y < holder.height; y++) {
             for(int x = 0; x < holder.width; x++) {
@@ -191,9 +191,11 @@ public class FileManager : MonoBehaviour
             }
         }
         for(int y = 0; y < olderHeight; y++) {
-            for(int x = 0; x < holder.width; x++) {
+            for(int x = 0; x < olderWidth; x++) {
                 x1++;
-                holder.SetPixel(x, y, tempColor[x1]);
+                if(x < holder.width) {
+                    holder.SetPixel(x, y, tempColor[x1]);
+                }
             }
         }
 
@@ -324,7 +326,7 @@ public class FileManager : MonoBehaviour
 
 
     IEnumerator LoadImage() {
-        yield return FileBrowser.WaitForSaveDialog(FileBrowser.PickMode.Files, false, null, null, "Load Old Level", "load");
+        yield return FileBrowser.WaitForLoadDialog(FileBrowser.PickMode.Files, false, null, null, "Load Old Level", "load");
         PE.SetEditingActive(true);
         if(FileBrowser.Success) {
             // Only the layout changes; name, author, description and music stay as they were.

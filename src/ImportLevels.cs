@@ -21,7 +21,7 @@ public class ImportLevels : MonoBehaviour
 
     IEnumerator ShowLoadDialogCoroutine()
 	{
-		yield return FileBrowser.WaitForLoadDialog( FileBrowser.PickMode.FilesAndFolders, false, null, null, "Load Level Files", "Play" );
+		yield return FileBrowser.WaitForLoadDialog( FileBrowser.PickMode.Files, false, null, null, "Load Level Files", "Play" );
 
 		Debug.Log( FileBrowser.Success );
 

@@ -20,8 +20,8 @@ public class LevelManager : MonoBehaviour
 
     void Update()
     {
-        // Every click before a loss calls StartPlay, but music, tracking and the fall check start
-        // on the first click only.
+        // Every click before a loss or a win calls StartPlay, but music, tracking and the fall
+        // check start on the first click only.
         if(!losed && Input.GetMouseButtonDown (0)) {
             ctr.SetTrigger("Start");
             level.StartPlay();
@@ -53,6 +53,7 @@ public class LevelManager : MonoBehaviour
     }
 
     public void Win() {
+        losed = true;
         level.Win();
         camTraker.reset();
         tracker.Win();

@@ -40,6 +40,7 @@ public class ScreenShot : MonoBehaviour
             // camera's target.
             renderresult.ReadPixels(rect, 0, 0);
             byte[] byteArray = renderresult.EncodeToPNG();
+            Destroy(renderresult);
             // Writes into StreamingAssets and replaces any existing file with the same name.
             System.IO.File.WriteAllBytes(Application.streamingAssetsPath + "/" + FileName + ".png", byteArray);
             Debug.Log("Sucefull ScreenShot: " + FileName);

@@ -37,11 +37,12 @@ public class _FTileBuilder : MonoBehaviour
     {
         if(!generateLawn)
         {
-            // Each time the object moves one more whole unit toward -z, the row 26 ahead is built.
+            // Each time the object moves one more whole unit toward -z, the row 26 ahead is built,
+            // one row for each unit a frame moves.
             currentPos = (int)gameObject.transform.position.z;
-            if(prevPos > currentPos)
+            while(prevPos > currentPos)
             {
-                prevPos = currentPos;
+                prevPos--;
                 modPos = prevPos - gameObject.transform.position.z;
                 // For example, at z -3 this builds row 29.
                 Generator(((prevPos * -1) + 26));
@@ -75,7 +76,7 @@ public class _FTileBuilder : MonoBehaviour
                         bTiles[0] = true;
                     }
 
-                    if(color == tiles.GetPixel(x + 1, y + 2 )  && x < 5)
+                    if(color == tiles.GetPixel(x + 1, y + 2 )  && x < 4)
                     {
                         bTiles[1] = true;
                     }

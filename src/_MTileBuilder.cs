@@ -35,10 +35,11 @@ public class _MTileBuilder : MonoBehaviour
 
         currentPos = (int)gameObject.transform.position.z;
 
-        // Fires only when the truncated z falls below the last value seen, so each whole unit of
-        // backward movement adds one row. Moving forward never removes or rebuilds rows.
-        if(prevPos > currentPos){
-            prevPos = currentPos;
+        // Runs while the truncated z is below the last value seen, so each whole unit of backward
+        // movement adds one row, even when a frame moves several units. Moving forward never
+        // removes or rebuilds rows.
+        while(prevPos > currentPos){
+            prevPos--;
             // The fraction of a unit by which position.z is past the truncated value, used to snap
             // new pieces onto the whole-unit grid. For example, z = -3.4 gives prevPos -3 and
             // modPos 0.4.
@@ -84,7 +85,7 @@ public class _MTileBuilder : MonoBehaviour
                     // Neighbour order: 0 1 2 is the row above (left, centre, right), 3 and 4 are
                     // left and right, 5 6 7 is the row below. The x bounds keep pieces from
                     // joining across the lane edges; left checks need x > 0 and right checks need
-                    // x < 5.
+                    // x < 4.
                     if(pixel.r == tiles.GetPixel(x-1,y+3).r && pixel.g == tiles.GetPixel(x-1,y+3).g && pixel.b == tiles.GetPixel(x-1,y+3).b && x > 0){                    
                         tile[0] = true;
                     }
@@ -93,7 +94,7 @@ public class _MTileBuilder : MonoBehaviour
                         tile[1] = true;
                     }
 
-                    if(pixel.r == tiles.GetPixel(x+1,y+3).r && pixel.g == tiles.GetPixel(x+1,y+3).g && pixel.b == tiles.GetPixel(x+1,y+3).b && x < 5){
+                    if(pixel.r == tiles.GetPixel(x+1,y+3).r && pixel.g == tiles.GetPixel(x+1,y+3).g && pixel.b == tiles.GetPixel(x+1,y+3).b && x < 4){
                         tile[2] = true;
                     }
 
@@ -101,7 +102,7 @@ public class _MTileBuilder : MonoBehaviour
                         tile[3] = true;
                     }
 
-                    if(pixel.r == tiles.GetPixel(x+1,y+2).r && pixel.g == tiles.GetPixel(x+1,y+2).g && pixel.b == tiles.GetPixel(x+1,y+2).b && x < 5){
+                    if(pixel.r == tiles.GetPixel(x+1,y+2).r && pixel.g == tiles.GetPixel(x+1,y+2).g && pixel.b == tiles.GetPixel(x+1,y+2).b && x < 4){
                         tile[4] = true;
                     }
 
@@ -113,7 +114,7 @@ public class _MTileBuilder : MonoBehaviour
                         tile[6] = true;
                     }
 
-                    if(pixel.r == tiles.GetPixel(x+1,y+1).r && pixel.g == tiles.GetPixel(x+1,y+1).g && pixel.b == tiles.GetPixel(x+1,y+1).b && x < 5){
+                    if(pixel.r == tiles.GetPixel(x+1,y+1).r && pixel.g == tiles.GetPixel(x+1,y+1).g && pixel.b == tiles.GetPixel(x+1,y+1).b && x < 4){
                         tile[7] = true;
                     }
 
@@ -221,19 +222,19 @@ public class _MTileBuilder : MonoBehaviour
                     Instantiate(colorMapping.prefab[0],pos,Quaternion.identity,transform);
                 }
             }
-            // Any alpha below 1 also places a theme-change object, indexed from the alpha byte. An
-            // alpha of 254/255 gives index 0, and each step lower gives the next index. This runs
-            // once for each matching mapping.
-            if(pixel.a < 1){
-                Vector3 pos = new Vector3(x-2, 0, y+prevPos-modPos);
-                // The float result of alpha*255 is truncated by the cast, so a result just below a
-                // whole number can select the next index.
-                float colorPos = pixel.a * -255;
+        }
+        // Any alpha below 1 also places a theme-change object, indexed from the alpha byte. An
+        // alpha of 254/255 gives index 0, and each step lower gives the next index. This runs
+        // once for the pixel, whatever its colour.
+        if(pixel.a < 1){
+            Vector3 pos = new Vector3(x-2, 0, y+prevPos-modPos);
+            // The float result of alpha*255 is truncated by the cast, so a result just below a
+            // whole number can select the next index.
+            float colorPos = pixel.a * -255;
 
-                colorPos += 254;
-                
-                Instantiate(themeChg[((int)colorPos)],pos,Quaternion.identity,transform);
-            }
+            colorPos += 254;
+            
+            Instantiate(themeChg[((int)colorPos)],pos,Quaternion.identity,transform);
         }
     }
 }

@@ -54,7 +54,7 @@ public class rollerManager : MonoBehaviour
             {
                 anim.time_adition = -0.25f;
             }
-            else if (transform.localPosition.x == -2)
+            else if (transform.position.x == -2)
             {
                 anim.time_adition = -0.45f;
                 offset.transform.localPosition = new Vector3(-2,0.5f,0);

@@ -47,7 +47,7 @@ public class tileChecker : MonoBehaviour {
 				tile[1] = true;
 			}
 
-			if(myColor == tiles.GetPixel(x+1,y+3) && x <= 4){
+			if(myColor == tiles.GetPixel(x+1,y+3) && x < 4){
 				tile[2] = true;
 			}
 
@@ -55,7 +55,7 @@ public class tileChecker : MonoBehaviour {
 				tile[3] = true;
 			}
 
-			if(myColor == tiles.GetPixel(x+1,y+2) && x <= 4){
+			if(myColor == tiles.GetPixel(x+1,y+2) && x < 4){
 				tile[4] = true;
 			}
 
@@ -67,7 +67,7 @@ public class tileChecker : MonoBehaviour {
 				tile[6] = true;
 			}
 
-			if(myColor == tiles.GetPixel(x+1,y+1) && x <= 4){
+			if(myColor == tiles.GetPixel(x+1,y+1) && x < 4){
 				tile[7] = true;
 			}
 

@@ -35,6 +35,8 @@ public class EditorTests : PlayerTest
 
         Run("call Editor.SelectObject 1");
         Click(1, 2);
+        Run("call LevelRunInManager.PlayPreview", "call SceneChanger.change 1", "frames 3");
+        Assert.DoesNotContain("Exception", Run("call SceneChanger.change 0", "frames 3"));
         Run("call EditorSettings.SetDefaultTheme 4", "call EditorSettings.SetMusic 1", "call FileManager.SetName Hill", "call FileManager.SetAuthor Ann",
             "call FileManager.OpenWindow 1", Data + "/hill.rsr", "call LevelRunInManager.PlayPreview", "call SceneChanger.change 1", "frames 3");
         Assert.False(Named("Ball").activeSelf);
@@ -190,12 +192,22 @@ public class EditorTests : PlayerTest
         Assert.Equal(1, Count("Roller(Clone)"));
         Assert.Equal(1, Count("BackgroundSprite(Clone)"));
 
-        path = LevelFile("Own", "Bo", "0", Layout(0, 3, "W...."), new byte[] { 1, 1 });
+        path = LevelFile("Own", "Bo", "0", Layout(0, 255, "W....R...."), new byte[] { 1, 1 });
         Run("call FileManager.OpenWindow 3", path, "frames 1");
         Assert.Equal(5, Find<Dropdown>("MusicDropdown").value);
         Assert.True(Named("ChooseMusic").activeSelf);
         Assert.Equal(1, Count("FloorTile(Clone)"));
-        Assert.Equal(0, Count("Roller(Clone)"));
+        Assert.Equal(0, Count("JumpPadTile(Clone)"));
+        Assert.Equal(1, Count("Roller(Clone)"));
+
+        Texture2D narrow = new Texture2D(5, 6);
+        narrow.SetPixel(0, 1, Assets.Bytes(2, 7, 0));
+        narrow.SetPixel(2, 2, Assets.Bytes(0, 0, 255, 254));
+        narrow.SetPixel(4, 4, Palette.Floor);
+        Run("call FileManager.OpenWindow 3", LevelFile("Narrow", "Bo", "0", narrow, new byte[] { 1, 1 }), "frames 1");
+        Assert.Equal(7f, Find<Slider>("SpeedSlider").value);
+        Assert.Equal(new Color32Bytes(Palette.Floor), Pixel(Assets.Level, 4, 4));
+        Assert.Equal(1, Count("FloorTile(Clone)"));
     }
 
     [Fact]

@@ -41,13 +41,23 @@ public class LevelTests : PlayerTest
         Play(Layout(1, 3, Rows(2, "WWWWW", "WWWWWC", "JJJJJ", "WWWWW3").Concat(Rows(40, "WWWWW")).ToArray()));
         Assert.NotNull(At("Crusher(Clone)", -2, 3));
         Assert.NotNull(At("JumpPad(Clone)", 0, 4));
-        Assert.Contains(Runtime.Objects, o => o.GetComponent<ThemeChanger>()?.theme == 3 && o.transform.position.z == 5);
+        Assert.Single(Runtime.Objects, o => o.GetComponent<ThemeChanger>()?.theme == 3 && o.transform.position.z == 5);
         Assert.Contains(Runtime.Objects, o => o.name == "Lawn(Clone)");
         Assert.Contains(Runtime.Objects, o => o.name == "Bush(Clone)");
         int floors = Count("Floor");
 
         Run("click", "frames 60");
         Assert.True(Count("Floor") > floors);
+
+        Play(Layout(1, 200, Rows(60, "..W..")));
+        Run("click", "frames 10");
+        Assert.Equal(Enumerable.Range(1, 45), Rows("Floor"));
+        Assert.Equal(Enumerable.Range(1, 43), Rows("Lawn("));
+    }
+
+    static int[] Rows(string prefix)
+    {
+        return Runtime.Objects.Where(o => o.activeInHierarchy && o.name.StartsWith(prefix)).Select(o => Mathf.RoundToInt(o.transform.localPosition.z)).Distinct().OrderBy(z => z).ToArray();
     }
 
     [Fact]
@@ -76,6 +86,8 @@ public class LevelTests : PlayerTest
         Assert.Equal("100%", Find<Text>("Percentage").text);
         Assert.Contains("Win", BallAnimator().triggers);
         Assert.DoesNotContain("Die", BallAnimator().triggers);
+        Run("click", "frames 10");
+        Assert.Equal("Win", BallAnimator().triggers.Last());
     }
 
     [Fact]
