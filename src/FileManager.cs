@@ -168,7 +168,7 @@ public class FileManager : MonoBehaviour
         holder.LoadImage(tempholder);
 
         // x1 is incremented before use, so index 0 stays empty and the array needs one extra slot.
-        Color[] tempColor = new Color[Mathf.Max(holder.width, 10) * holder.height + 1];
+        Color[] tempColor = new Color[holder.width * holder.height + 1];
         int x1 = 0;
         for(int y = 0; y < holder.height; y++) {
             for(int x = 0; x < holder.width; x++) {

@@ -51,11 +51,11 @@ public class LevelTests : PlayerTest
 
         Play(Layout(1, 200, Rows(60, "..W..")));
         Run("click", "frames 10");
-        Assert.Equal(Enumerable.Range(1, 45), Rows("Floor"));
-        Assert.Equal(Enumerable.Range(1, 43), Rows("Lawn("));
+        Assert.Equal(Enumerable.Range(1, 45), BuiltRows("Floor"));
+        Assert.Equal(Enumerable.Range(1, 43), BuiltRows("Lawn("));
     }
 
-    static int[] Rows(string prefix)
+    static int[] BuiltRows(string prefix)
     {
         return Runtime.Objects.Where(o => o.activeInHierarchy && o.name.StartsWith(prefix)).Select(o => Mathf.RoundToInt(o.transform.localPosition.z)).Distinct().OrderBy(z => z).ToArray();
     }
