@@ -161,7 +161,7 @@ public class Editor : MonoBehaviour
                         // A fully opaque alpha means the pixel held no background, so it is
                         // cleared entirely; otherwise only the background alpha is kept.
                         if (holder.GetPixel(x, z + 3).a == 1)
-                            newCol = new Color(0f, 0f, 0f, 0f);
+                            newCol = Color.clear;
                         else
                             newCol = new Color(0f, 0f, 0f, holder.GetPixel(x, z + 3).a);
 

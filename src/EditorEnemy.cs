@@ -159,8 +159,7 @@ public class EditorEnemy : MonoBehaviour
 
                     // Erasing clears only the enemy pixel, and the floor data in column x stays as
                     // it was.
-                    Color newCol = new Color(0f, 0f, 0f, 0f);
-                    holder.SetPixel(x + 5, z + 3, newCol);
+                    holder.SetPixel(x + 5, z + 3, Color.clear);
                     holder.Apply(false);
                     Destroy(actualgridobj.transform.gameObject);
                     actualgridobj.ClearTransform();

@@ -90,7 +90,7 @@ public class _FTileBuilder : MonoBehaviour
                     }else if(!bTiles[0] && bTiles[1]){
                         Instantiate(colorMapping.prefab[2], pos, Quaternion.Euler(new Vector3(90, 90, 0)), transform);
                     }else{
-                        Instantiate(colorMapping.prefab[0], pos, Quaternion.Euler(new Vector3(0, 0, 0)), transform);
+                        Instantiate(colorMapping.prefab[0], pos, Quaternion.identity, transform);
                     }
                 }else{
                     Instantiate(colorMapping.prefab[0], pos, Quaternion.identity, transform);

@@ -19,7 +19,7 @@ public class colisionFix : MonoBehaviour {
 			bxCld.size = new Vector3(0,0,0.25f);
 		}else{
 			bxCld.center = new Vector3(0,0,-0.25f);
-			bxCld.size = new Vector3(0,0,0);
+			bxCld.size = Vector3.zero;
 		}
 	}
 }

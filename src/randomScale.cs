@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class randomScale : MonoBehaviour {
     public bool x, y, z;
-    Vector3 resultPos = new Vector3(1,1,1);
+    Vector3 resultPos = Vector3.one;
 
     void Start () {
         if(x == true){
