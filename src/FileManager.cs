@@ -351,10 +351,9 @@ public class FileManager : MonoBehaviour
         PE.SetEditingActive(true);
         if (FileBrowser.Success)
         {
-            byte[] test = File.ReadAllBytes(FileBrowser.Result[0]);
-            MusicData = test;
+            MusicData = File.ReadAllBytes(FileBrowser.Result[0]);
             // MusicData is kept too, so the next SaveLocal writes this music into the level file.
-            File.WriteAllBytes(Application.persistentDataPath + "/Holders/MusicBase.musicholder" , test);
+            File.WriteAllBytes(Application.persistentDataPath + "/Holders/MusicBase.musicholder" , MusicData);
         }
     }
     /// <summary>

@@ -31,9 +31,7 @@ public class ImportLevels : MonoBehaviour
 				Debug.Log( FileBrowser.Result[i] );
             // Only the first pick is used. It is decoded as a PNG into level, then copied into
             // persistentDataPath under its own file name.
-            byte[] test = File.ReadAllBytes(FileBrowser.Result[0]);
-
-            level.LoadImage(test);
+            level.LoadImage(File.ReadAllBytes(FileBrowser.Result[0]));
             string destinationPath = Path.Combine(Application.persistentDataPath, FileBrowserHelpers.GetFilename( FileBrowser.Result[0] ) );
 			
 			FileBrowserHelpers.CopyFile( FileBrowser.Result[0], destinationPath);
