@@ -6,7 +6,7 @@ public class CameraTracker : MonoBehaviour
 
     public float rollSpeed = 3f;
 
-    private float ball;
+    private float targetX;
 
     private bool win;
 
@@ -18,8 +18,8 @@ public class CameraTracker : MonoBehaviour
         {
             // Follows the ball at 1/1.25 of its x, so the camera moves less than the ball and
             // keeps some lag.
-            ball = Ball.position.x / 1.25f;
-            transform.position = Vector3.Lerp(transform.position, new Vector3(ball, 4f, 0f), rollSpeed * Time.deltaTime);
+            targetX = Ball.position.x / 1.25f;
+            transform.position = Vector3.Lerp(transform.position, new Vector3(targetX, 4f, 0f), rollSpeed * Time.deltaTime);
         }
         else
         {

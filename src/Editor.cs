@@ -39,9 +39,9 @@ public class Editor : MonoBehaviour
     {
         selectedObj = ID;
     }
-    public void SetBool(bool test)
+    public void SetBool(bool swipe)
     {
-        Swipe = test;
+        Swipe = swipe;
     }
     private void Update()
     {
@@ -64,9 +64,9 @@ public class Editor : MonoBehaviour
                 emited = false;
         }
     }
-    public void Build(bool test)
+    public void Build(bool active)
     {
-        canBuild = test;
+        canBuild = active;
     }
 
     public void LoadLevel()

@@ -35,13 +35,13 @@ public class EditorBackground : MonoBehaviour
     {
         selectedObj = ID;
     }
-    public void Build(bool test)
+    public void Build(bool active)
     {
-        canBuild = test;
+        canBuild = active;
     }
-    public void SetBool(bool test)
+    public void SetBool(bool swipe)
     {
-        Swipe = test;
+        Swipe = swipe;
     }
     private void Update()
     {
@@ -79,9 +79,9 @@ public class EditorBackground : MonoBehaviour
         SpriteRenderer mysprite = transform.gameObject.GetComponent<SpriteRenderer>();
         // Alpha stores 255 - index, so sprite = 255 - a*255 - 1. For alpha 254, that gives sprite
         // 0.
-        float x = col.a * 255;
-        Debug.Log((255 - (int)x-1) + ", Y:" + (y + 3) + ", Alpha Color: " + col.a * 255);
-        mysprite.sprite = sprites[255 - (int)x-1];
+        float alpha = col.a * 255;
+        Debug.Log((255 - (int)alpha-1) + ", Y:" + (y + 3) + ", Alpha Color: " + col.a * 255);
+        mysprite.sprite = sprites[255 - (int)alpha-1];
         actualgridobj.SetTransform(transform);
     }
     public void ClearGrid()

@@ -30,13 +30,13 @@ public class EditorEnemy : MonoBehaviour
         if (PlayerPrefs.GetInt("pm") == 1)
             LoadLevel();
     }
-    public void Build(bool test)
+    public void Build(bool active)
     {
-        canBuild = test;
+        canBuild = active;
     }
-    public void SetBool(bool test)
+    public void SetBool(bool swipe)
     {
-        Swipe = test;
+        Swipe = swipe;
     }
     private void Update()
     {
@@ -121,7 +121,7 @@ public class EditorEnemy : MonoBehaviour
             {
                 if (selectedObj >= 1)
                 {
-                    bool didEmit = false;
+                    bool placed = false;
                     for (int i = 0; i < Objs[selectedObj - 1].canPlaceOn.Length; i++)
                     {
                         // Placement succeeds only when the floor pixel's RGB equals one of the
@@ -133,11 +133,11 @@ public class EditorEnemy : MonoBehaviour
                             holder.Apply(false);
                             actualgridobj.SetTransform(transform);
                             emited = true;
-                            didEmit = true;
+                            placed = true;
                         }
                     }
                     // No matching floor under the cell gives refusal feedback through particle 1.
-                    if (!didEmit)
+                    if (!placed)
                     {
                         if (mouseId == 0)
                             particle[1].Emit(1);

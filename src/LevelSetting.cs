@@ -47,10 +47,10 @@ public class LevelSetting : MonoBehaviour
             for(int j = 0; j < 5; j++){
                 for(int i = 0; i < level.height; i++)
                 {
-                    Color color2 = level.GetPixel(j, i);
+                    Color pixel = level.GetPixel(j, i);
                     if(HigherPos < i)
                     {
-                        if(color2.a != 0)
+                        if(pixel.a != 0)
                         {
                             HigherPos = i;
                         }
